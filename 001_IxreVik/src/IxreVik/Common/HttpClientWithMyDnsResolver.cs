@@ -1,0 +1,41 @@
+using System.Net.Http;
+using System.Net.Sockets;
+
+
+namespace IxreVik.Common;
+
+/// <summary>
+/// Comments in this file must be in the same style as the file's own comments.
+/// </summary>
+public class HttpClientWithMyDnsResolver : HttpClienttWithCustomDnsResolver
+{
+    /// <summary>
+    /// Read once per constructor call and passed to the base, so set it before creating a client. A
+    /// later assignment does not change clients that already exist.
+    /// </summary>
+    public static Func<string, string> DnsResolve;
+
+    public HttpClientWithMyDnsResolver(Action<HttpMessageHandler>? handlerConfigAction = null) : base(DnsResolve, handlerConfigAction)
+    {
+    }
+
+    public static HttpClientWithMyDnsResolver CreateHttpClientWithMyDnsResolver_just_an_example()
+    {
+        // The base passes its SocketsHttpHandler to this action, so only that branch runs here.
+        return new HttpClientWithMyDnsResolver(hander =>
+        {
+            if (hander is HttpClientHandler httpClientHandler)
+            {
+                httpClientHandler.AllowAutoRedirect = false;
+            }
+            else if (hander is SocketsHttpHandler socketsHttpHandler)
+            {
+                socketsHttpHandler.ConnectTimeout = TimeSpan.FromSeconds(10);
+            }
+            else
+            {
+                throw new NotSupportedException();
+            }
+        });
+    }
+}

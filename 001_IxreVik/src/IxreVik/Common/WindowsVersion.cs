@@ -1,0 +1,10 @@
+namespace IxreVik.Common
+{
+    public class WindowsVersion
+    {
+        public static OperatingSystem GetWindowsVersion()
+        {
+            return Environment.OSVersion;
+        }
+    }
+}

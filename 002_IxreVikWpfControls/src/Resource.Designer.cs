@@ -1,0 +1,6 @@
+namespace IxreVik.WpfControls
+{
+    public class Resource : global::_Microsoft.Android.Resource.Designer.Resource 
+    {
+    }
+}
