@@ -1,4 +1,5 @@
   using Avalonia.Controls;
+using Avalonia;
 using Avalonia.Controls.Primitives;
 using Avalonia.Media;
 using TorteRa;

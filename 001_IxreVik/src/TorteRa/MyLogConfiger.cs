@@ -154,6 +154,7 @@ namespace TorteRa
                 var filePath = Path.Combine(GetAppDirectory(), "log/_logAll_EndDate.config");
                 if (!File.Exists(filePath))
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                     // Written only when missing; the first non-empty line is the date that
                     // ReadLogAllDate parses.
                     File.WriteAllText(filePath, @"

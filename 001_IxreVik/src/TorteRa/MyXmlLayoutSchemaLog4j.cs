@@ -4,6 +4,7 @@ using System;
 using System.Text;
 using System.Threading;
 using System.Xml;
+using log4net.Util;
 
 namespace TorteRa
 {

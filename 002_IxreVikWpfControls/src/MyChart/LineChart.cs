@@ -7,8 +7,6 @@ using Avalonia;
 
 using Avalonia.Layout;
 using System.Linq;
-using Android.OS;
-using Android.Webkit;
 using Avalonia.Media;
 using Avalonia.Data;
 using Avalonia.Markup.Xaml.MarkupExtensions;
