@@ -211,7 +211,10 @@ public static class HttpHelper
         using (var httpclientHandler = new HttpClientHandler())
         {
             httpclientHandler.MaxConnectionsPerServer = 1000;
-            httpclientHandler.CookieContainer = cookieContainer;
+            if (cookieContainer != null)
+            {
+                httpclientHandler.CookieContainer = cookieContainer;
+            }
             using (var httpClient = new HttpClient(httpclientHandler))
             {
                 httpClient.Timeout = TimeSpan.FromMilliseconds(timeOutMilliseconds);
