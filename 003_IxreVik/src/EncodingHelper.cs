@@ -135,6 +135,12 @@ namespace IxreVik
                         encoding = Encoding.Unicode;
                     }
                 }
+
+                if (encoding == null)
+                {
+                    // No mark: the guess reads from where the mark would have started.
+                    file.Seek(-read, SeekOrigin.Current);
+                }
             }
             return encoding;
         }

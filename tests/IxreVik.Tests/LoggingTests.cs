@@ -7,8 +7,10 @@ using Xunit;
 
 namespace IxreVik.Tests;
 
-public class LoggingTests
+public class LoggingTests : IDisposable
 {
+    public void Dispose() => TestSupport.CaptureLog();
+
     [Fact]
     public void ConsoleLogging_WritesTheLevelsFromMinLevelUp()
     {

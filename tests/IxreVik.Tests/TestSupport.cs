@@ -17,15 +17,27 @@ namespace IxreVik.Tests;
 
 internal static class TestSupport
 {
+    private static ConcurrentQueue<(int Level, string Target, string Message)> _entries = new();
+
     /// <summary>
-    /// Configures logging through the native-logger path and returns what the callback receives.
+    /// One provider for every capture: a class's static LogWrapper keeps the factory it first
+    /// used, and through this provider it still reaches the current capture.
+    /// </summary>
+    private static readonly MyRustLoggerProvider Provider = new((level, target, msg) => _entries.Enqueue((level, target, msg)));
+
+    /// <summary>
+    /// Configures logging through the native-logger path and returns what the callback receives
+    /// from now on. It is the configuration the tests start with and go back to.
     /// </summary>
     public static ConcurrentQueue<(int Level, string Target, string Message)> CaptureLog(LogLevel minLevel = LogLevel.Trace, bool logAllEndDate = false)
     {
-        var entries = new ConcurrentQueue<(int, string, string)>();
-        MyLogConfiger.ConfigByRust(new MyRustLoggerProvider((level, target, msg) => entries.Enqueue((level, target, msg))), minLevel, logAllEndDate);
-        return entries;
+        _entries = new ConcurrentQueue<(int, string, string)>();
+        MyLogConfiger.ConfigByRust(Provider, minLevel, logAllEndDate);
+        return _entries;
     }
+
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void ConfigureLogging() => CaptureLog();
 
     /// <summary>
     /// The folder that MyLogConfiger writes its log folder into: the one of the host executable.

@@ -287,7 +287,7 @@ namespace IxreVik.Common{
             // An unknown name or a read-only property throws here. A value of the wrong type
             // throws only when the delegate is called.
             var setterCall = Expression.Assign(property, Expression.Convert(argument, property.Type));  
-            return (Action<Ts, object>)Expression.Lambda(setterCall, instance, argument).Compile();  
+            return Expression.Lambda<Action<Ts, object>>(setterCall, instance, argument).Compile();  
         }  
         
         public static Action<Ts, object> CompiledPropSetter<Ts>(PropertyInfo propertyInfo)  
@@ -296,7 +296,7 @@ namespace IxreVik.Common{
             var property = Expression.Property(instance, propertyInfo);  
             var argument = Expression.Parameter(typeof(object), propertyInfo.Name);   
             var setterCall = Expression.Assign(property, Expression.Convert(argument, property.Type));  
-            return (Action<Ts, object>)Expression.Lambda(setterCall, instance, argument).Compile();  
+            return Expression.Lambda<Action<Ts, object>>(setterCall, instance, argument).Compile();  
         }
 
         public static string GetStackTraceInfo(System.Diagnostics.StackTrace stackTrace, bool onlyShowMyFile)
