@@ -32,7 +32,9 @@ public class MessageBoxEx
         {
             // 1. 弹窗
             // 注意不能在非UI线程调用windows界面操作.
-            await MyDispatcher.InvokeAsync(async () =>
+            // Dispatcher.UIThread passes an exception on to the catch below, so Show returns None
+            // instead of polling for a result that no button will set.
+            await Dispatcher.UIThread.InvokeAsync(async () =>
             {
                 ContentDialog dialog = new ContentDialog();
                 ScrollViewer scrollViewer = new ScrollViewer();
