@@ -78,7 +78,7 @@ internal static class Ui
     /// The buttons of the newest dialog window, in the order the dialog adds them.
     /// </summary>
     public static List<Button> DialogButtons(Control root) =>
-        root.GetVisualDescendants().OfType<ContentDialog>().Last().GetVisualDescendants().OfType<Button>().ToList();
+        root.GetSelfAndVisualDescendants().OfType<ContentDialog>().Last().GetVisualDescendants().OfType<Button>().ToList();
 
     public static Window NewestWindow() => Opened.Last(w => w.IsVisible);
 
