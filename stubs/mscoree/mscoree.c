@@ -11,7 +11,9 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <pwd.h>
 #include <sys/stat.h>
+#include <unistd.h>
 #include <openssl/sha.h>
 
 typedef int BOOL;
@@ -68,6 +70,8 @@ static char *utf8_from_utf16(const WCHAR *s)
 static char *container_path(const char *container, int create)
 {
     const char *home = getenv("HOME");
+    struct passwd *user = home ? NULL : getpwuid(getuid());
+    if (user) home = user->pw_dir;
     if (!home || !container || !*container) return NULL;
     size_t len = strlen(home) + strlen(container) * 2 + 32;
     char *path = malloc(len);
