@@ -95,14 +95,13 @@ public class TaskAndThreadTests
     }
 
     [Fact]
-    public void HeatbeatPollSender_SendsTheNameOverUdp()
+    public async Task HeatbeatPollSender_SendsTheNameOverUdp()
     {
         using var receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         var port = ((IPEndPoint)receiver.Client.LocalEndPoint!).Port;
         HeatbeatPollSender.Start(() => true, "IxreVik.Tests.process", "3600", "127.0.0.1", port.ToString());
-        var received = receiver.ReceiveAsync();
-        Assert.True(received.Wait(5000));
-        Assert.Equal("IxreVik.Tests.process", Encoding.UTF8.GetString(received.Result.Buffer));
+        var received = await receiver.ReceiveAsync().WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Equal("IxreVik.Tests.process", Encoding.UTF8.GetString(received.Buffer));
 
         Assert.Throws<Exception>(() => HeatbeatPollSender.Start(() => true, " "));
     }
