@@ -17,7 +17,7 @@ namespace Microsoft.Maui.Storage
         {
             lock (Lock)
             {
-                return Load().TryGetValue(key, out var value) ? value : defaultValue;
+                return Load(FilePath).TryGetValue(key, out var value) ? value : defaultValue;
             }
         }
 
@@ -25,17 +25,18 @@ namespace Microsoft.Maui.Storage
         {
             lock (Lock)
             {
-                var values = Load();
+                var path = FilePath;
+                var values = Load(path);
                 values[key] = value;
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath)!);
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+                Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+                File.WriteAllText(path, JsonSerializer.Serialize(values));
             }
         }
 
-        private static Dictionary<string, string> Load()
+        private static Dictionary<string, string> Load(string path)
         {
-            return File.Exists(FilePath)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new()
+            return File.Exists(path)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) ?? new()
                 : new();
         }
     }
