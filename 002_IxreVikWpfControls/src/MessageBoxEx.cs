@@ -48,22 +48,30 @@ public class MessageBoxEx
                 dialog.Title = caption;
 
                 // The top level can only be resolved after the dialog is attached, so the key
-                // handler is hooked in Loaded. A new handler is added to the top level on every
-                // load and is never removed.
+                // handler is hooked in Loaded, and removed from that top level in Unloaded.
+                TopLevel topLevel = null;
+                EventHandler<KeyEventArgs> copyOnCtrlC = async (ob, p) =>
+                {
+                    // ctrl+c
+                    if (p.Key == Key.C && p.KeyModifiers == KeyModifiers.Control)
+                    {
+                        await MyAvaloniaHelper.CopyToClipboard(text);
+                        await MyNotificationBox.Show("Copied. 内容已复制到剪贴板.", textBlock);
+                    }
+                };
                 dialog.Loaded += (_, __) =>
                 {
-                    var topLevel = TopLevel.GetTopLevel(dialog);
+                    topLevel = TopLevel.GetTopLevel(dialog);
                     if (topLevel != null)
                     {
-                        topLevel.KeyDown += async (ob, p) =>
-                         {
-                             // ctrl+c
-                             if (p.Key == Key.C && p.KeyModifiers == KeyModifiers.Control)
-                             {
-                                 await MyAvaloniaHelper.CopyToClipboard(text);
-                                 await MyNotificationBox.Show("Copied. 内容已复制到剪贴板.", textBlock);
-                             }
-                         };
+                        topLevel.KeyDown += copyOnCtrlC;
+                    }
+                };
+                dialog.Unloaded += (_, __) =>
+                {
+                    if (topLevel != null)
+                    {
+                        topLevel.KeyDown -= copyOnCtrlC;
                     }
                 };
 

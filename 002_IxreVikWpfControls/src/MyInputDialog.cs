@@ -53,6 +53,7 @@ namespace IxreVik.WpfControls
             }
 
             Message = message;
+            Title = title;
             // Assigned after the binding exists, so the default text reaches the box through the
             // two-way binding on ResultStringProperty.
             ResultString = defaultResult;

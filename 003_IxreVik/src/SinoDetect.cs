@@ -21,6 +21,7 @@ namespace IxreVik
             { "x-cp50227", MyEncoding.ISO2022CN_GB },
             { "cp949", MyEncoding.CP949 },
             { "ks_c_5601-1987", MyEncoding.CP949 },
+            { "shift-jis", MyEncoding.SJIS },
         };
 
         static SinoDetect()

@@ -47,7 +47,7 @@ class ExampleApp : Application
         var chart = new LineChart
         {
             XAxis = new Axis { TotalPixelLengh = 300, PaddingSmallSide = 20, PaddingBigSide = 20 },
-            YAxis = new Axis { TotalPixelLengh = 150, PaddingSmallSide = 10, PaddingBigSide = 10 },
+            YAxis = new Axis { TotalPixelLengh = 150, PaddingSmallSide = 20, PaddingBigSide = 10 },
             Series = new List<Serie> { new Serie { Name = "score", Data = new() { [0] = 0, [1] = 30, [2] = -20, [3] = 50 } } },
         };
         chart.Compute();

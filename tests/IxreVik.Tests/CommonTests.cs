@@ -86,6 +86,7 @@ public class CommonTests
         try
         {
             var path = Path.Combine(dir, "settings.xml");
+            XmlConfigFile<XmlSettings>.SaveToFile(new XmlSettings { Name = "plain" }, path);
             var settings = new XmlSettings { Name = "象棋", Pieces = { new XmlPiece { Rank = 1 }, new XmlRook { Rank = 5, Moved = true } } };
             XmlConfigFile<XmlSettings>.SaveToFile(settings, path, typeof(XmlRook));
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-8\"?>", File.ReadAllText(path));
@@ -93,6 +94,10 @@ public class CommonTests
             var back = XmlConfigFile<XmlSettings>.LoadFromFile(path, typeof(XmlRook));
             Assert.Equal("象棋", back.Name);
             Assert.True(Assert.IsType<XmlRook>(back.Pieces[1]).Moved);
+
+            // Two serializers are cached now; a call without related types takes either.
+            XmlConfigFile<XmlSettings>.SaveToFile(new XmlSettings { Name = "plain" }, path);
+            Assert.Equal("plain", XmlConfigFile<XmlSettings>.LoadFromFile(path).Name);
 
             Assert.Equal(path, ConfigFilePath.GetConfigFilePath(path));
             var relative = "IxreVik.Tests.deps.json";
@@ -139,12 +144,11 @@ public class CommonTests
         Assert.Equal(new[] { true, true, true, false }, allowed);
         Assert.Throws<ArgumentException>(() => counter.GetCallCount(10, out _, out _));
 
-        using var tracker = new FunctionCallTracker(TimeSpan.FromMilliseconds(100));
+        using var tracker = new FunctionCallTracker(TimeSpan.FromSeconds(1));
         tracker.RecordFunctionCall();
         tracker.RecordFunctionCall();
         Assert.Equal(2, tracker.GetRecentCallCount());
-        Thread.Sleep(150);
-        Assert.Equal(0, tracker.GetRecentCallCount());
+        TestSupport.WaitUntil(() => tracker.GetRecentCallCount() == 0);
 
         var created = 0;
         var dict = new DictionaryWithDefault<string, List<int>>(() => { created++; return new List<int>(); });

@@ -45,6 +45,7 @@ public class EncodingAndBytesTests : IDisposable
             ("gbk.txt", Chinese, Encoding.GetEncoding(936), 54936),
             ("big5.txt", "中國象棋是一種古老的棋類遊戲，紅方先走，黑方後走，將死對方的帥或將者獲勝。", Encoding.GetEncoding(950), 950),
             ("utf8.txt", Chinese, new UTF8Encoding(false), 65001),
+            ("sjis.txt", string.Concat(Enumerable.Repeat("日本語のテキストです。今日はとても良い天気ですね。", 4)), Encoding.GetEncoding(932), 932),
             ("ascii.txt", "plain ascii text, nothing more than that.", Encoding.ASCII, 20127),
         };
         foreach (var c in cases)

@@ -31,6 +31,12 @@ public class ReflectorTests
         public int[]? Numbers;
     }
 
+    public class HashesItsKey
+    {
+        public string? Key;
+        public override int GetHashCode() => Key!.GetHashCode();
+    }
+
     [Fact]
     public void Properties_ByNameByExpressionAndCompiled()
     {
@@ -137,6 +143,8 @@ public class ReflectorTests
 
         copy.Shared1.Name = "changed";
         Assert.Equal("shared", shared.Name);
+        // The map of copied objects hashes by reference, never through the object's own GetHashCode.
+        Assert.Null(Reflector.DeepCopy(new HashesItsKey()).Key);
         Assert.Null(Reflector.DeepCopy<Node?>(null));
     }
 }

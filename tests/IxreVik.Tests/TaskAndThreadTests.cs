@@ -87,10 +87,13 @@ public class TaskAndThreadTests
         await Task.WhenAll(calls);
         Assert.Equal(new[] { 3 }, ran);
 
-        // Without mustMatchLast, a call runs when the last run is older than the delay.
+        // Without mustMatchLast, a call is skipped when another call's action ran within its own
+        // delay. Started together, the 1000 ms call runs and the 2000 ms call wakes about 1000 ms
+        // later, inside its window; the gap leaves room for a late start on a busy thread pool.
         ran.Clear();
-        await Task.WhenAll(invoker.CallDelyOnlyLastOneInThreadPool(50, () => ran.Add(4), false),
-            invoker.CallDelyOnlyLastOneInThreadPool(50, () => ran.Add(5), false));
+        invoker = new InvokeDelyOnlyLastOne();
+        await Task.WhenAll(invoker.CallDelyOnlyLastOneInThreadPool(1000, () => { lock (ran) ran.Add(4); }, false),
+            invoker.CallDelyOnlyLastOneInThreadPool(2000, () => { lock (ran) ran.Add(5); }, false));
         Assert.Single(ran);
     }
 

@@ -108,6 +108,17 @@ public class DialogTests
 
         await MyAvaloniaHelper.CopyToClipboard("copied directly");
         Assert.Equal("copied directly", await main.Clipboard!.GetTextAsync());
+
+        // In the main view the handler leaves with the box: Ctrl+C after it closed copies nothing.
+        var (view, grid, _) = Ui.ShowMainView();
+        var closed = MessageBoxEx.Show("closed box");
+        Dispatcher.UIThread.RunJobs();
+        Ui.Click(Ui.DialogButtons(grid)[0]);
+        Assert.Equal(MessageBoxResult.OK, await Ui.Finish(closed));
+        view.KeyPress(Key.C, RawInputModifiers.Control, PhysicalKey.C, "c");
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal("copied directly", await view.Clipboard!.GetTextAsync());
+        view.Close();
     }
 
     [AvaloniaFact]
@@ -120,6 +131,7 @@ public class DialogTests
         var box = dialog.GetVisualDescendants().OfType<TextBox>().Single();
         Assert.Equal("guest", box.Text);
         Assert.Equal("Your name:", dialog.Message);
+        Assert.Equal("Name", Ui.NewestWindow().Title);
 
         box.Text = "alice";
         box.RaiseEvent(new KeyEventArgs { RoutedEvent = InputElement.KeyDownEvent, Key = Key.Enter });

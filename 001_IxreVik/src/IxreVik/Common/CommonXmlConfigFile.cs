@@ -77,7 +77,7 @@ namespace IxreVik.Common
         static XmlSerializer GetXmlSerializer(Type realConfigType, Type[] relatedTypes)
         {
             XmlSerializer serializer;
-            var item = xmlSerializers.Where(x => x.Item1 == realConfigType && relatedTypes.All(y => x.Item2.Contains(y))).SingleOrDefault();
+            var item = xmlSerializers.Where(x => x.Item1 == realConfigType && relatedTypes.All(y => x.Item2.Contains(y))).FirstOrDefault();
             if (item == null)
             {
                 serializer = new XmlSerializer(realConfigType, relatedTypes);

@@ -13,14 +13,15 @@ namespace IxreVik.Common
 
         public override int GetHashCode(object obj)
         {
-            // null hashes to 0.
+            // Hashes by reference, as Equals compares, so an object's own GetHashCode is never
+            // called. null hashes to 0.
             if (obj == null)
             {
                 return 0;
             }
             else
             {
-                return obj.GetHashCode();
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
             }
         }
     }
