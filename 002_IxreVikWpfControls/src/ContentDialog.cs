@@ -53,6 +53,13 @@ public class ContentDialog : Border
     public ContentDialog()
     {
         Loaded += ContentDialog_Loaded;
+        // Closing the window or removing the overlay without a button also ends ShowAsync. Posted,
+        // so that after a button the handler sets the result first.
+        Unloaded += (_, _) =>
+        {
+            var shown = tcs;
+            Dispatcher.UIThread.Post(() => shown?.TrySetResult(true));
+        };
     }
 
     /// <summary>
@@ -150,6 +157,11 @@ public class ContentDialog : Border
         if (Content is not Control control)
         {
             throw new NotSupportedException("Content 必须是 Control.");
+        }
+
+        if (control.Parent is Border previous)
+        {
+            previous.Child = null;
         }
 
         control.Margin = new(30, 10);
@@ -337,6 +349,16 @@ public class ContentDialog : Border
 
         // A fresh completion source for each show, so each call awaits only its own button press.
         tcs = new();
+        ContentDialogResult = ContentDialogResult.None;
+        // A dialog shown before still sits in its earlier overlay border or window.
+        if (Parent is Border previousOverlay)
+        {
+            previousOverlay.Child = null;
+        }
+        else if (Parent is ContentControl previousWindow)
+        {
+            previousWindow.Content = null;
+        }
         Initial();
 
         if (MainViewHelper.CanUse)
@@ -384,7 +406,7 @@ public class ContentDialog : Border
             }
         }
 
-        // Completes only when a button handler sets the result.
+        // Completes when a button handler sets the result, or when the dialog is closed without one.
         await tcs.Task;
         return ContentDialogResult;
     }

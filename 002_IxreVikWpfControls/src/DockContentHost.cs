@@ -20,13 +20,15 @@ public class DockContentHost : UserControl
 
     /// <summary>
     /// Moves the control named ChildName from its current parent into this host. Another host gives
-    /// it up, and a Panel parent removes it from its children. The control is made visible here.
+    /// it up, a Border or other decorator lets go of it, and a Panel parent removes it from its
+    /// children. The control is made visible here.
     /// </summary>
     protected override void OnLoaded(RoutedEventArgs e)
     {
         var scope = this.FindNameScope();
         if (scope == null)
         {
+            base.OnLoaded(e);
             return;
         }
 
@@ -39,9 +41,13 @@ public class DockContentHost : UserControl
                 host1.Content = null;
             }
         }
+        else if (control.Parent is Decorator decorator)
+        {
+            decorator.Child = null;
+        }
         else
         {
-            (control.Parent as Panel).Children.Remove(control);
+            (control.Parent as Panel)?.Children.Remove(control);
         }
 
 

@@ -141,12 +141,11 @@ public bool AddOneDay {
             Lbl.Margin = new Avalonia.Thickness(0, 0, 0, 0);
         }
 
-        // The binding is attached before DefaultText is applied, so a non-null DefaultText
-        // overwrites the bound value on load; with a two-way BindingMode, that write can reach the
-        // source.
+        // The binding is attached before DefaultText is applied, so DefaultText fills the box only
+        // where the bound value left it empty.
         SetControlBinding();
 
-        if (DefaultText != null)
+        if (DefaultText != null && string.IsNullOrEmpty(TbValue.Text))
         {
             TbValue.Text = DefaultText;
         }

@@ -79,7 +79,7 @@ namespace IxreVik.WpfControls
                     var thickness = borderTotal.Margin;
                     var pos = control.TranslatePoint(new Avalonia.Point(0, control.Bounds.Height), MyAvaloniaHelper.TopLevel);
                     var y = pos!.Value.Y;
-                    var offsetInputMethod = MyAvaloniaHelper.TopLevel!.Height - y;
+                    var offsetInputMethod = MyAvaloniaHelper.TopLevel!.Bounds.Height - y;
                     // The shift is the keyboard height minus the gap below the focused control.
                     // For example, with a TopLevel height of 800, a control bottom at 600 and a
                     // 300 keyboard, the gap is 200 and the shift is 100, giving a margin of

@@ -28,6 +28,7 @@ public class MessageBoxEx
     public static async Task<MessageBoxResult> Show(Window owner, string text, string caption = "", MessageBoxButton buttons = MessageBoxButton.OK, MessageBoxImage icon = MessageBoxImage.Information, List<Action> actions = null)
     {
         var result = MessageBoxResult.None;
+        var clicked = false;
         try
         {
             // 1. 弹窗
@@ -105,6 +106,7 @@ public class MessageBoxEx
                         // therefore returns only after the action has finished.
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 0);
                             result = MessageBoxResult.OK;
                         };
@@ -116,12 +118,14 @@ public class MessageBoxEx
                         dialog.PrimaryButtonText = "确定";
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 0);
                             result = MessageBoxResult.OK;
                         };
                         dialog.SecondaryButtonText = "取消";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 1);
                             result = MessageBoxResult.Cancel;
                         };
@@ -131,18 +135,21 @@ public class MessageBoxEx
                         dialog.PrimaryButtonText = "是";
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 0);
                             result = MessageBoxResult.Yes;
                         };
                         dialog.SecondaryButtonText = "否";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 1);
                             result = MessageBoxResult.No;
                         };
                         dialog.CloseButtonText = "取消";
                         dialog.CloseButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 2);
                             result = MessageBoxResult.Cancel;
                         };
@@ -152,12 +159,14 @@ public class MessageBoxEx
                         dialog.PrimaryButtonText = "是";
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 0);
                             result = MessageBoxResult.Yes;
                         };
                         dialog.SecondaryButtonText = "否";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
+                            clicked = true;
                             await TryInvokeActonInUIThread(actions, 1);
                             result = MessageBoxResult.No;
 
@@ -170,9 +179,9 @@ public class MessageBoxEx
                         throw new NotSupportedException();
                 }
             });
-            // Polls every 100 ms until a button handler sets the result. If the dialog closes
-            // without a click handler running, the result stays None and this loop never exits.
-            while (result == MessageBoxResult.None)
+            // Polls every 100 ms until the clicked button's handler sets the result. A dialog
+            // closed without a click returns None at once.
+            while (result == MessageBoxResult.None && clicked)
             {
                 await Task.Delay(100);
             }

@@ -431,7 +431,7 @@ public static partial class MyAvaloniaHelper
         {
             bool gotStoragePermission = false;
             // The request must run on the UI thread. The loop after it blocks the calling thread
-            // until permission is granted, so it never returns if the user denies.
+            // until permission is granted, by the prompt or later in the system settings.
             MyDispatcher.InvokeAndWait(async () =>
             {
                 gotStoragePermission = await MyAvaloniaHelper.RequestStoragePermissionAsync();
@@ -439,7 +439,7 @@ public static partial class MyAvaloniaHelper
 
             IxreVik.Common.TaskHelper.Run(async () =>
             {
-                while ((!gotStoragePermission) || (!await HasStoragePermissionAsync()))
+                while ((!gotStoragePermission) && (!await HasStoragePermissionAsync()))
                 {
                     await Task.Delay(100);
                 }
@@ -453,7 +453,7 @@ public static partial class MyAvaloniaHelper
 
             IxreVik.Common.TaskHelper.Run(async () =>
             {
-                while ((!gotStoragePermissionWritePermission) || (!await HasStoragePermissionWriteAsync()))
+                while ((!gotStoragePermissionWritePermission) && (!await HasStoragePermissionWriteAsync()))
                 {
                     await Task.Delay(100);
                 }                    

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 using IxreVik.Common;
 using IxreVik.Common.ArrayExtensions;
 using IxreVik.Common.MyAuth;
@@ -65,6 +66,13 @@ public class CommonTests
         Assert.Equal(sample.When, back.When);
         Assert.Equal(sample.Tags, back.Tags);
         Assert.Equal(sample.Url, back.Url);
+
+        // A supplied type info decides the contract; the converters still write the date.
+        var renaming = new JsonSerializerOptions { IncludeFields = true, TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { t => { if (t.Type == typeof(JsonSample)) t.Properties.Single(p => p.Name == "Url").Name = "link"; } } } };
+        var typeInfo = (JsonTypeInfo<JsonSample>)renaming.GetTypeInfo(typeof(JsonSample));
+        var renamed = MyJsonSerializer.Serialize(sample, typeInfo);
+        Assert.Equal("{\"When\":\"2024-01-02 03:04:05.6\",\"Tags\":{\"k\":\"中文\"},\"link\":\"http://a/b?c=1&d=2\"}", renamed);
+        Assert.Equal(sample.Url, MyJsonSerializer.Deserialize(renamed, typeInfo).Url);
     }
 
     [Fact]
@@ -177,6 +185,17 @@ public class CommonTests
         second.Dispose();
         Assert.Equal(1, resource.Disposed);
 
+        // Replacing after Dispose does not release the same share again.
+        var shared = new Resource();
+        var keeper = new RefCountedWrapper<Resource>(shared);
+        var released = keeper.Clone();
+        released.Dispose();
+        released.Replace(new Resource());
+        var again = keeper.Clone();
+        again.Dispose();
+        again.Replace(keeper);
+        Assert.Equal(0, shared.Disposed);
+
         var holder = new RefCountedWrapper<Resource>(new Resource());
         var replaced = holder.Inner!;
         holder.Replace(new Resource());
@@ -275,12 +294,15 @@ public class CommonTests
         Assert.True(IPHelper.IsInnerIPV4("127.0.0.1"));
         Assert.False(IPHelper.IsInnerIPV4("8.8.8.8"));
         Assert.False(IPHelper.IsInnerIPV4("::1"));
+        Assert.False(IPHelper.IsInnerIPV4("www.example.co.uk"));
 
         var base64 = Convert.ToBase64String(new byte[] { 0xFB, 0xFF, 0xFE });
         Assert.Equal("!--!", Base64.ToMoreCompatibleBase64(base64));
         Assert.Equal(base64, Base64.ToNormalBase64(Base64.ToMoreCompatibleBase64(base64)));
 
         Assert.Equal(new DateTime(2024, 1, 1, 8, 0, 0), BeiJingTime.ToBeiJingTime(new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc)));
+        var local = new DateTime(2024, 1, 1, 8, 0, 0, DateTimeKind.Local);
+        Assert.Equal(BeiJingTime.ToBeiJingTime(local.ToUniversalTime()), BeiJingTime.ToBeiJingTime(local));
         Assert.True((BeiJingTime.Now - DateTime.UtcNow.AddHours(8)).Duration() < TimeSpan.FromMinutes(1));
 
         var buffer = new byte[8];

@@ -47,6 +47,7 @@ public class TaskAndThreadTests
     {
         Assert.Equal(5, Task.FromResult(5).WaitResultSafeForUI());
         Assert.Equal(0, new TaskCompletionSource<int>().Task.WaitResultSafeForUI(TimeSpan.FromMilliseconds(100)));
+        Assert.Throws<InvalidOperationException>(() => Task.FromException<int>(new InvalidOperationException()).WaitResultSafeForUI(TimeSpan.FromSeconds(2)));
     }
 
     [Fact]

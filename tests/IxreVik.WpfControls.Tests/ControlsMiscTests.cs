@@ -28,7 +28,12 @@ public class ControlsMiscTests
         var order = new Order { Price = 1.5m };
         var item = new LabeledDataItem { LblText = "Price", DataPath = nameof(Order.Price), BindingMode = BindingMode.TwoWay, DataContext = order };
         var unlabelled = new LabeledDataItem { DefaultText = "default" };
-        var window = Ui.ShowMainWindow(new StackPanel { Children = { item, unlabelled } });
+        // The default text leaves a bound value as it is.
+        var held = new Order { Price = 7m };
+        var withDefault = new LabeledDataItem { DataPath = nameof(Order.Price), BindingMode = BindingMode.TwoWay, DefaultText = "0", DataContext = held };
+        var window = Ui.ShowMainWindow(new StackPanel { Children = { item, unlabelled, withDefault } });
+        Assert.Equal("7", withDefault.Text);
+        Assert.Equal(7m, held.Price);
         Assert.Equal("1.5", item.Text);
         Assert.Equal("Price", item.Lbl.Content);
         item.Text = "2.25";
@@ -100,6 +105,13 @@ public class ControlsMiscTests
         var host = new DockContentHost { ChildName = "content1" };
         panel.Children.Add(content);
         panel.Children.Add(host);
+        // A named control inside a border moves in as well.
+        var framed = new TextBlock { Name = "content2" };
+        scope.Register("content2", framed);
+        var frame = new Border { Child = framed };
+        var host2 = new DockContentHost { ChildName = "content2" };
+        panel.Children.Add(frame);
+        panel.Children.Add(host2);
 
         var clicks = 0;
         var imageButton = new MyImageButton { Content = "image", Background = Brushes.Gray, Command = new RelayCommand(_ => clicks++), IsChecked = true };
@@ -112,6 +124,8 @@ public class ControlsMiscTests
         Assert.Same(content, host.Content);
         Assert.True(content.IsVisible);
         Assert.DoesNotContain(content, panel.Children);
+        Assert.Same(framed, host2.Content);
+        Assert.Null(frame.Child);
 
         var centre = imageButton.TranslatePoint(new Point(imageButton.Bounds.Width / 2, imageButton.Bounds.Height / 2), window)!.Value;
         window.MouseDown(centre, MouseButton.Left);

@@ -35,6 +35,16 @@ public class DialogTests
             Assert.Equal(new[] { new[] { "primary", "secondary", "close" }[index] }, clicked);
             Assert.False(window.IsVisible);
         }
+
+        // Closing the window without a button gives None, and the same dialog shows again.
+        var again = new ContentDialog { Content = "Close me", PrimaryButtonText = "Yes" };
+        var closed = again.ShowAsync(main);
+        Dispatcher.UIThread.RunJobs();
+        Ui.NewestWindow().Close();
+        Assert.Equal(ContentDialogResult.None, await Ui.Finish(closed));
+        var shownAgain = again.ShowAsync(main);
+        Ui.Click(Ui.DialogButtons(Ui.NewestWindow())[0]);
+        Assert.Equal(ContentDialogResult.Primary, await Ui.Finish(shownAgain));
     }
 
     [AvaloniaFact]
@@ -52,6 +62,10 @@ public class DialogTests
         Ui.Click(button);
         Assert.Equal(ContentDialogResult.Secondary, await Ui.Finish(result));
         Assert.DoesNotContain(grid.Children, c => c is Border b && b.Child == dialog);
+        var shownAgain = dialog.ShowAsync();
+        Dispatcher.UIThread.RunJobs();
+        Ui.Click(Assert.Single(Ui.DialogButtons(grid)));
+        Assert.Equal(ContentDialogResult.Secondary, await Ui.Finish(shownAgain));
         Assert.Throws<NotSupportedException>(() => new ContentDialog { Content = 42 }.ShowAsync().GetAwaiter().GetResult());
         window.Close();
     }
@@ -81,6 +95,18 @@ public class DialogTests
             Assert.Equal(new[] { index }, ran);
         }
         Assert.Equal(MessageBoxResult.None, await Ui.Finish(MessageBoxEx.Show(main, "x", buttons: (MessageBoxButton)2)));
+
+        // A box closed without a button gives None, in its own window or on a back press.
+        var closedBox = MessageBoxEx.Show(main, "closed without a button");
+        Dispatcher.UIThread.RunJobs();
+        Ui.NewestWindow().Close();
+        Assert.Equal(MessageBoxResult.None, await Ui.Finish(closedBox));
+        var (view, _, _) = Ui.ShowMainView();
+        var backBox = MessageBoxEx.Show("left by back");
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(MainViewHelper.OnBackPressed());
+        Assert.Equal(MessageBoxResult.None, await Ui.Finish(backBox));
+        view.Close();
     }
 
     [AvaloniaFact]

@@ -88,6 +88,10 @@ public class LayoutAndChartTests
         Assert.Equal(new Thickness(0, -200, 0, 200), total.Margin);
         safeAreaChanged.Invoke(null, new object?[] { null, new SafeAreaChangedArgs(new Thickness(0)) });
         Assert.Equal(new Thickness(0), total.Margin);
+        // A top level whose Height is unset measures from its actual size.
+        window.Height = double.NaN;
+        safeAreaChanged.Invoke(null, new object?[] { null, new SafeAreaChangedArgs(new Thickness(0, 0, 0, 300)) });
+        Assert.Equal(new Thickness(0, -200, 0, 200), total.Margin);
         window.Close();
     }
 
@@ -175,15 +179,25 @@ public class LayoutAndChartTests
         window.MouseDown(chart.TranslatePoint(new Point(chart.XAxis.GetPixel(1.3), 100), window)!.Value, MouseButton.Left);
         Assert.Equal(new[] { new Point(1, 10) }, selected);
         Assert.Contains(chart.Children.OfType<TextBlock>(), t => t.Text == "10");
+        // A selection made by x stays through the next redraw.
+        chart.DrawSelectionLine(2.0);
 
         // A point beyond the range widens the axis with headroom and redraws.
         chart.AddNewDataList(new Dictionary<double, double> { [3] = 20 }, 0);
         Assert.Equal((4.5, 30.0), (chart.XAxis.MaxValue, chart.YAxis.MaxValue));
         Assert.Equal(new[] { 0.0, 1, 2, 3 }, chart.SortedDataX);
         Assert.Equal(3, chart.Children.OfType<Line>().Count(l => l.Stroke == chart.DataLineColor));
-        // One inside the range draws only its own segment.
+        Assert.Equal(new Point(2, 5), selected.Last());
+        // One inside the range draws only its own segment, and the known x stay sorted.
         chart.AddNewDataList(new Dictionary<double, double> { [4] = 25 }, 0);
         Assert.Equal(4, chart.Children.OfType<Line>().Count(l => l.Stroke == chart.DataLineColor));
+        chart.AddNewDataList(new Dictionary<double, double> { [3.5] = 1 }, 0);
+        Assert.Equal(new[] { 0.0, 1, 2, 3, 3.5, 4 }, chart.SortedDataX);
+
+        // A tap on a cleared chart selects nothing.
+        chart.Clear();
+        window.MouseDown(new Point(100, 100), MouseButton.Left);
+        Assert.Equal(3, selected.Count);
         window.Close();
     }
 

@@ -179,7 +179,8 @@ ssh -p $ssh_port $user@$server_address -C -gR 0.0.0.0:$remote_port:127.0.0.1:$lo
                 // up on the next change.
                 ReadLogAllDate(filePath);
 
-                // watch only this file
+                // watch only this file; a watcher from an earlier Config call stops here
+                fileWatcher?.Dispose();
                 fileWatcher = new FileSystemWatcher(Path.GetDirectoryName(filePath), Path.GetFileName(filePath));
 
                 // associate the event that will be triggered when the monitored file is changed

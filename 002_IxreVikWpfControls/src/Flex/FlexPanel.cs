@@ -26,11 +26,11 @@ namespace IxreVik.WpfControls.Flex
         public static double GetFlex(Control obj)
         {
             // Items generated from a template come wrapped in a ContentPresenter. The Flex value
-            // is read from the presenter's child, and a presenter with no control child counts as
-            // fixed size.
+            // is read from the presenter's child, and a hidden presenter or one with no control child
+            // counts as fixed size.
             if (obj is ContentPresenter contentPresenter)
             {
-                if (contentPresenter.Child is Control childControl)
+                if (contentPresenter.IsVisible && contentPresenter.Child is Control childControl)
                 {
                     return GetFlex(childControl);
                 }

@@ -266,6 +266,7 @@ namespace IxreVik.WpfControls.MyChart
                 XAxis.SetMinMaxValue(x);
                 YAxis.SetMinMaxValue(serie.Data[x]);
             }
+            SortedDataX.Sort();
 
             var newMin = false; // Min 随着新值而变小
             if (xMin != this.XAxis.MinValue)
@@ -383,7 +384,7 @@ namespace IxreVik.WpfControls.MyChart
         }
         private double GetDataY(double pixelY)
         {
-            return XAxis.GetData(this.Height - pixelY);
+            return YAxis.GetData(this.Height - pixelY);
         }
 
         private Point GetPointPixel(Point pointValue)
@@ -434,6 +435,12 @@ namespace IxreVik.WpfControls.MyChart
         /// </summary>
         private void LineChart_PointerPressed(object? sender, PointerPressedEventArgs e)
         {
+            // Nothing to select before the axes are set, or after Clear.
+            if (XAxis == null || YAxis == null)
+            {
+                return;
+            }
+
             // 确定控件
             Point clickpoint = e.GetCurrentPoint(this).Position;
             var x = GetDataX(clickpoint.X);
@@ -457,10 +464,12 @@ namespace IxreVik.WpfControls.MyChart
             if (Series[0].Data.ContainsKey(x))
             {
                 var point = new Point(x, Series[0].Data[x]);
+                this._selectedPoint = point;
                 DrawSelectionLine(point);
                 return;
             }
 
+            this._selectedPoint = null;
             this.ClearSelection();
         }
 

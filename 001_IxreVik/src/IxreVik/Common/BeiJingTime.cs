@@ -10,7 +10,7 @@ namespace IxreVik.Common
         /// host machine's zone settings.
         /// </summary>
         public static DateTime Now => TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, beijingZone);
-        public static DateTime ToBeiJingTime(DateTime time) => TimeZoneInfo.ConvertTimeFromUtc(time, beijingZone);
+        public static DateTime ToBeiJingTime(DateTime time) => TimeZoneInfo.ConvertTimeFromUtc(time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time, beijingZone);
         private static TimeZoneInfo beijingZone = TimeZoneInfo.CreateCustomTimeZone("beijing", TimeSpan.FromHours(8), "beijing", "beijing");
     }
 }

@@ -19,20 +19,23 @@ namespace IxreVik.Common
         public string Description { get; set; }
         public static Dictionary<string, EnumItem> GetEnumItemsStrKeyDict(Type enumType)
         {
-            if (_dictStrKey.ContainsKey(enumType))
+            lock (_dictStrKey)
             {
-                return _dictStrKey[enumType];
+                if (_dictStrKey.ContainsKey(enumType))
+                {
+                    return _dictStrKey[enumType];
+                }
+                var dict =   GetEnumItemsDict(enumType);
+                Dictionary<string, EnumItem> strKeyDict = new Dictionary<string, EnumItem>();
+                foreach (var keyValuePair in dict)
+                {
+                    // Keys are the numeric values as decimal text. For example, a member with value 3
+                    // becomes "3", not the member name.
+                    strKeyDict.Add(keyValuePair.Key.ToString(), keyValuePair.Value);
+                }
+                _dictStrKey.Add(enumType, strKeyDict);
+                return strKeyDict;
             }
-            var dict =   GetEnumItemsDict(enumType);
-            Dictionary<string, EnumItem> strKeyDict = new Dictionary<string, EnumItem>();
-            foreach (var keyValuePair in dict)
-            {
-                // Keys are the numeric values as decimal text. For example, a member with value 3
-                // becomes "3", not the member name.
-                strKeyDict.Add(keyValuePair.Key.ToString(), keyValuePair.Value);
-            }
-            _dictStrKey.Add(enumType, strKeyDict);
-            return strKeyDict;
         }
         public static string GetEnumItemDescription(object value)
         {

@@ -42,7 +42,15 @@ public class HttpClienttWithCustomDnsResolver : HttpClient
                 // 访问时在此设置目标IP，或者使用某些规则设置
                 var dnsEndPoint = new DnsEndPoint(dnsResolver.Invoke(context.DnsEndPoint.Host), context.DnsEndPoint.Port);
                 var socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
-                await socket.ConnectAsync(dnsEndPoint, cancellationToken).ConfigureAwait(false);
+                try
+                {
+                    await socket.ConnectAsync(dnsEndPoint, cancellationToken).ConfigureAwait(false);
+                }
+                catch
+                {
+                    socket.Dispose();
+                    throw;
+                }
                 // ownsSocket is true, so disposing the stream also closes the socket.
                 return new NetworkStream(socket, true);
             }

@@ -9,7 +9,7 @@ public static class IPHelper
     //另外把回环地址（127.0.0.0～127.255.255.255）也算作内网地址。
     public static bool IsInnerIPV4(string ipAddress)
     {
-        // A negative value means the text did not have exactly four dot-separated parts.
+        // A negative value means the text did not have exactly four dot-separated numbers.
         var userIP = GetIpV4Num(ipAddress);
         if (userIP < 0)
         {
@@ -40,11 +40,11 @@ public static class IPHelper
             return -1;
         }
 
-        // Throws FormatException when a part is not a number. Parts above 255 are not rejected.
-        long a = long.Parse(ip[0]);
-        long b = long.Parse(ip[1]);
-        long c = long.Parse(ip[2]);
-        long d = long.Parse(ip[3]);
+        // A part that is not a number gives -1 as well. Parts above 255 are not rejected.
+        if (!long.TryParse(ip[0], out long a) || !long.TryParse(ip[1], out long b) || !long.TryParse(ip[2], out long c) || !long.TryParse(ip[3], out long d))
+        {
+            return -1;
+        }
 
         long ipNum = a * 256 * 256 * 256 + b * 256 * 256 + c * 256 + d;
         return ipNum;

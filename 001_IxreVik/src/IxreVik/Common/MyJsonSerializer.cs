@@ -34,10 +34,7 @@ public static class MyJsonSerializer
     public static T Deserialize<T>(string json, JsonTypeInfo<T> typeInfo)
     {
         var jsonSerializerOptions = GetMyJsonSerializerOptions();
-        jsonSerializerOptions.TypeInfoResolver = new DefaultJsonTypeInfoResolver
-                                                 {
-                                                     Modifiers = { jsonTypeInfo => jsonTypeInfo = typeInfo }
-                                                 };
+        jsonSerializerOptions.TypeInfoResolver = typeInfo.Options.TypeInfoResolver;
 
         return JsonSerializer.Deserialize<T>(json, jsonSerializerOptions);
     }
@@ -53,10 +50,7 @@ public static class MyJsonSerializer
     public static string Serialize<T>(T obj, JsonTypeInfo<T> typeInfo)
     {
         var jsonSerializerOptions = GetMyJsonSerializerOptions();
-        jsonSerializerOptions.TypeInfoResolver = new DefaultJsonTypeInfoResolver
-                                                 {
-                                                     Modifiers = { jsonTypeInfo => jsonTypeInfo = typeInfo }
-                                                 };
+        jsonSerializerOptions.TypeInfoResolver = typeInfo.Options.TypeInfoResolver;
 
         return JsonSerializer.Serialize(obj, jsonSerializerOptions);
     }

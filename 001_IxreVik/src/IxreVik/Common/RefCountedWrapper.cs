@@ -75,8 +75,10 @@ namespace IxreVik.Common{
         {
             lock(_syncRoot)
             {
-                // The old share is released before the new one is taken.
-                RefCounted?.DecrementRefCout();
+                // The old share is released before the new one is taken, unless Dispose already
+                // released it.
+                if (!_isDisposed)
+                    RefCounted?.DecrementRefCout();
                 RefCounted = newInner.RefCounted?.IncrementRefCout();
                 // Replacing makes a disposed wrapper usable again, so Dispose can release a share
                 // once more.
@@ -88,7 +90,8 @@ namespace IxreVik.Common{
         {
             lock (_syncRoot)
             {
-                RefCounted?.DecrementRefCout();
+                if (!_isDisposed)
+                    RefCounted?.DecrementRefCout();
                 RefCounted = new RefCounted<T>(newInner);
                 _isDisposed = false;
             }

@@ -243,13 +243,23 @@ namespace IxreVik.Common
             Task.Run(async () =>
             {
                 _log.Info("Begin a new WaitResultSafeForUI Task");
-                r = await task;
-                mre.Set();
+                try
+                {
+                    r = await task;
+                }
+                finally
+                {
+                    mre.Set();
+                }
                 _log.Info("End a new WaitResultSafeForUI Task");
             });
 
             if (!mre.WaitOne(timeout.Value))
                 _log.Error("WaitResultSafeForUI timeout");
+
+            // A faulted or cancelled task passes its exception on instead of giving default.
+            if (task.IsFaulted || task.IsCanceled)
+                task.GetAwaiter().GetResult();
 
             _log.Info("After a new WaitResultSafeForUI");
 

@@ -170,7 +170,7 @@ namespace IxreVik.Common.MyAuth
 
         public void LogoutByUserName(string userName)
         {
-            userName = userName.ToLower();
+            userName = userName.Trim().ToLower();
             var copy = GetApiTokenDictionaryCopy();
 
             foreach (var item in copy)
