@@ -61,6 +61,12 @@ public class LoggingTests : IDisposable
         var file = Path.Combine(logDir, "_logAll_EndDate.config");
         var dirExisted = Directory.Exists(logDir);
         var oldText = File.Exists(file) ? File.ReadAllText(file) : null;
+        if (!dirExisted)
+        {
+            // On a first run the log folder is made for the date file.
+            TestSupport.CaptureLog(logAllEndDate: true);
+            Assert.True(File.Exists(file));
+        }
         Directory.CreateDirectory(logDir);
         File.WriteAllText(file, "\n\nnot a date\n" + DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "\n");
         try
