@@ -160,7 +160,7 @@ public bool AddOneDay {
             // MyConverter.
             Avalonia.Data.Binding binding = new Avalonia.Data.Binding(DataPath);
             binding.Mode = BindingMode;
-            binding.Converter = new MyConverter() as IValueConverter;
+            binding.Converter = new MyConverter();
             this.TbValue.Bind(TextBox.TextProperty, binding);
         }
     }

@@ -38,7 +38,7 @@ namespace IxreVik.WpfControls
             insetsManager = MyAvaloniaHelper.TopLevel?.InsetsManager;
             if (insetsManager != null)
             {
-                insetsManager!.SafeAreaChanged += InsetsManager_SafeAreaChanged;
+                insetsManager.SafeAreaChanged += InsetsManager_SafeAreaChanged;
                 _log.Info("insetsManager.SafeAreaChanged set");
             }
             else
@@ -144,7 +144,6 @@ namespace IxreVik.WpfControls
             border.BorderThickness = new Avalonia.Thickness(0);
 
             border.Child = child;
-            border.BorderThickness = new Avalonia.Thickness(0);
             border.VerticalAlignment = VerticalAlignment.Stretch;
             border.HorizontalAlignment = HorizontalAlignment.Stretch;
 

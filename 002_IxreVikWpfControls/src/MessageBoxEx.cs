@@ -42,7 +42,7 @@ public class MessageBoxEx
                 TextBlock textBlock = new TextBlock
                 {
                     Text = text,
-                    TextWrapping = global::Avalonia.Media.TextWrapping.Wrap
+                    TextWrapping = TextWrapping.Wrap
                 };
                 scrollViewer.Content = textBlock;
                 dialog.Content = scrollViewer;

@@ -26,9 +26,9 @@ public class MyAssetLoader
             Stream stream = AssetLoader.Open(new Uri(path));
             DictAssetStreamWithCache[path] = stream;
         }
-        var stream2 = DictAssetStreamWithCache[path];
-        stream2.Seek(0, SeekOrigin.Begin);
-        return stream2;
+        var cached = DictAssetStreamWithCache[path];
+        cached.Seek(0, SeekOrigin.Begin);
+        return cached;
     }
 
     public static Bitmap GetBitmapImage(Stream stream)

@@ -35,9 +35,8 @@ public class MyConverter : IValueConverter
         if (targetType == typeof(string))
         {
             //货币金额显示格式
-            if (value is decimal)
+            if (value is decimal decimalValue)
             {
-                decimal decimalValue = (decimal)value;
                 // Builds a custom format with DecimalLength places. With 2 and FillPostion set
                 // this gives "0.00" (1.5 shows as "1.50"); without FillPostion it gives "0.##"
                 // (1.5 shows as "1.5").
@@ -56,9 +55,8 @@ public class MyConverter : IValueConverter
             }
 
             //公历字符串显示格式
-            if (value is DateTime)
+            if (value is DateTime date)
             {
-                DateTime date = (DateTime)value;
                 // DateTime.MinValue, the default of an unset date, shows as an empty string.
                 if (date > DateTime.MinValue)
                     return date.ToString("yyyy-MM-dd HH:mm", culture);
@@ -87,11 +85,11 @@ public class MyConverter : IValueConverter
             return null;
         object convertBackValue;
         // Enum names are parsed case-insensitively. An unknown name yields null without logging.
-        if (targetType.IsEnum && value is string)
+        if (targetType.IsEnum && value is string name)
         {
             try
             {
-                convertBackValue = Enum.Parse(targetType, (string)value, true);
+                convertBackValue = Enum.Parse(targetType, name, true);
             }
             catch
             {

@@ -22,7 +22,6 @@ namespace TorteRa
         /// </summary>
         public static LogWrapper GetLogger(string loggerName, bool checkName = true)
         {
-            var fac = Factory;
             return new LogWrapper(loggerName);
         }
 

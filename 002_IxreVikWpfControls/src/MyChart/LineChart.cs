@@ -307,15 +307,13 @@ namespace IxreVik.WpfControls.MyChart
             }
 
 
-            var xs2 = serie.Data.Keys.ToArray();
-
             // Draws only new segments, starting at the last old point so new data joins it. An
             // empty series has no old point to start from.
             if (oldLenth > 0)
             {
                 for (int i = oldLenth - 1; i < serie.Data.Count - 1; i++)
                 {
-                    DrawSerieLine(serie, xs2, i);
+                    DrawSerieLine(serie, xs, i);
                 }
             }
         }

@@ -4,9 +4,6 @@ using System.Net.Sockets;
 
 namespace IxreVik.Common;
 
-/// <summary>
-/// Comments in this file must be in the same style as the file's own comments.
-/// </summary>
 public class HttpClientWithMyDnsResolver : HttpClienttWithCustomDnsResolver
 {
     /// <summary>

@@ -14,7 +14,7 @@ namespace IxreVik.Common
         /// <param name="timeoutCallBack">超时后回调</param>
         public static void DoTaskWithTimeout<TResult>(Func<TResult> myFunc, int timeoutMilliseconds, Action<TResult> endCallback, Action timeoutCallBack)
         {
-            DoTaskWithTimeout<TResult>(new Task<TResult>(() => { return myFunc(); }), timeoutMilliseconds, endCallback, timeoutCallBack);
+            DoTaskWithTimeout(new Task<TResult>(myFunc), timeoutMilliseconds, endCallback, timeoutCallBack);
         }
 
         /// <summary>

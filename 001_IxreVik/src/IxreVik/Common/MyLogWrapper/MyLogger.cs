@@ -46,7 +46,7 @@ namespace IxreVik.Common.MyLogWrapper
                 _ => RustLogLevel.Error
             };
 
-            this.rust_log_action((int)myLevel, categoryName, msg);
+            this.rust_log_action(myLevel, categoryName, msg);
         }
     }
 
