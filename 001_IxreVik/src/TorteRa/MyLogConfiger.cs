@@ -241,7 +241,7 @@ ssh -p $ssh_port $user@$server_address -C -gR 0.0.0.0:$remote_port:127.0.0.1:$lo
                         logAll_EndDate = dt;
                         // Written at Error level so the change shows up under the default Error
                         // threshold.
-                        _log.Error("Changed logAll_EndDate to " + dt.ToString("yyyy-MM-dd HH:mm:ss"));
+                        _log.Error("Changed logAll_EndDate to " + dt.ToString(Consts.MyTimeFormat));
                         break;
                     }
                     catch (Exception e)

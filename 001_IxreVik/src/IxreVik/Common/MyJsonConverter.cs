@@ -11,7 +11,7 @@ public class MyJsonConverter : JsonConverter<DateTime>
     /// F digits drop trailing zeros. A fraction of .5 is written as ".5", and a whole second is
     /// written with no fraction and no dot.
     /// </summary>
-    public MyJsonConverter() => _dateTimeFormat = "yyyy-MM-dd HH:mm:ss.FFFFFFF";
+    public MyJsonConverter() => _dateTimeFormat = Consts.MyTimeFormat_Perfect;
 
     public MyJsonConverter(string dateTimeFormat) => _dateTimeFormat = dateTimeFormat;
 
