@@ -105,7 +105,7 @@ public class ContentDialog : Border
     /// </summary>
     protected override Size ArrangeOverride(Size finalSize)
     {
-        _log.Trace($"ContentDialog.ArrangeOverride argSize: {finalSize}");
+        _log.Trace($"ContentDialog.ArrangeOverride finalSize: {finalSize}");
         Size size;
         try
         {
@@ -117,7 +117,7 @@ public class ContentDialog : Border
             size = new Size(Math.Min(finalSize.Width, defaultSize.Width), Math.Min(finalSize.Height, defaultSize.Height));
         }
 
-        _log.Trace($"ContentDialog.MeasureOverride return size: {size}");
+        _log.Trace($"ContentDialog.ArrangeOverride return size: {size}");
         return size;
     }
 
@@ -188,9 +188,9 @@ public class ContentDialog : Border
 
         // Buttons are added between two spacers: this one with flex 3 and the one after the
         // buttons with flex 1, so the order of the Children.Add calls matters.
-        UserControl uc = new();
-        FlexPanel.SetFlex(uc, 3);
-        wrapCommandPanel.Children.Add(uc);
+        UserControl spacer = new();
+        FlexPanel.SetFlex(spacer, 3);
+        wrapCommandPanel.Children.Add(spacer);
 
         // A button exists only if its click event has a subscriber or its text was set. With none
         // of the three, the dialog has no buttons.
@@ -250,9 +250,9 @@ public class ContentDialog : Border
             wrapCommandPanel.Children.Add(_closeButton);
         }
 
-        uc = new();
-        FlexPanel.SetFlex(uc, 1);
-        wrapCommandPanel.Children.Add(uc);
+        spacer = new();
+        FlexPanel.SetFlex(spacer, 1);
+        wrapCommandPanel.Children.Add(spacer);
 
         flexInContentDialog.Margin = new(0);
         flexInContentDialog.HorizontalAlignment = HorizontalAlignment.Center;

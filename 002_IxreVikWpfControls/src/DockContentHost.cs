@@ -34,11 +34,11 @@ public class DockContentHost : UserControl
 
         var control = scope.Find<Control>(ChildName);
 
-        if (control.Parent is DockContentHost host1)
+        if (control.Parent is DockContentHost otherHost)
         {
-            if (this != host1)
+            if (this != otherHost)
             {
-                host1.Content = null;
+                otherHost.Content = null;
             }
         }
         else if (control.Parent is Decorator decorator)

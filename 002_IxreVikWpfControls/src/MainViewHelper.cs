@@ -97,7 +97,7 @@ namespace IxreVik.WpfControls
         /// </summary>
         public static async Task ShowChildOverlayAsync(Control child, Action action = null,IBrush childBackground = null)
         {
-            // 确定当前界面的Z打印
+            // 确定当前界面的Z序
             int maxZIndex = mainPageBorder.ZIndex;
             foreach (var overlay in overlays)
             {

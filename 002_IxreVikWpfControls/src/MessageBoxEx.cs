@@ -107,7 +107,7 @@ public class MessageBoxEx
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 0);
+                            await TryInvokeActionInUIThread(actions, 0);
                             result = MessageBoxResult.OK;
                         };
                         // Only the OK case passes `owner` to ShowAsync. The other cases show
@@ -119,14 +119,14 @@ public class MessageBoxEx
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 0);
+                            await TryInvokeActionInUIThread(actions, 0);
                             result = MessageBoxResult.OK;
                         };
                         dialog.SecondaryButtonText = "取消";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 1);
+                            await TryInvokeActionInUIThread(actions, 1);
                             result = MessageBoxResult.Cancel;
                         };
                         await dialog.ShowAsync();
@@ -136,21 +136,21 @@ public class MessageBoxEx
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 0);
+                            await TryInvokeActionInUIThread(actions, 0);
                             result = MessageBoxResult.Yes;
                         };
                         dialog.SecondaryButtonText = "否";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 1);
+                            await TryInvokeActionInUIThread(actions, 1);
                             result = MessageBoxResult.No;
                         };
                         dialog.CloseButtonText = "取消";
                         dialog.CloseButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 2);
+                            await TryInvokeActionInUIThread(actions, 2);
                             result = MessageBoxResult.Cancel;
                         };
                         await dialog.ShowAsync();
@@ -160,14 +160,14 @@ public class MessageBoxEx
                         dialog.PrimaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 0);
+                            await TryInvokeActionInUIThread(actions, 0);
                             result = MessageBoxResult.Yes;
                         };
                         dialog.SecondaryButtonText = "否";
                         dialog.SecondaryButtonClick += async (object sender, EventArgs e) =>
                         {
                             clicked = true;
-                            await TryInvokeActonInUIThread(actions, 1);
+                            await TryInvokeActionInUIThread(actions, 1);
                             result = MessageBoxResult.No;
 
                         };
@@ -198,7 +198,7 @@ public class MessageBoxEx
     /// Marshals the chosen action onto the UI thread. A null list or an out-of-range index is a
     /// silent no-op.
     /// </summary>
-    private static async Task TryInvokeActonInUIThread(List<Action> actions, int index)
+    private static async Task TryInvokeActionInUIThread(List<Action> actions, int index)
     {
         await MyDispatcher.InvokeAsync(() =>
         {

@@ -16,7 +16,7 @@ namespace IxreVik.SecurityByBouncyCastle
         public static extern bool StrongNameKeyDelete(string wszKeyContainer);
 
         [DllImport("mscoree.dll", CharSet = CharSet.Auto)]
-        public static extern bool StrongNameKeyInstall([MarshalAs(UnmanagedType.LPWStr)] string wszKeyContainer, [MarshalAs(UnmanagedType.LPArray)] byte[] pbKeyBlob, int arg0);
+        public static extern bool StrongNameKeyInstall([MarshalAs(UnmanagedType.LPWStr)] string wszKeyContainer, [MarshalAs(UnmanagedType.LPArray)] byte[] pbKeyBlob, int cbKeyBlob);
 
         [DllImport("mscoree.dll", CharSet = CharSet.Auto)]
         public static extern bool StrongNameSignatureGeneration(string wszFilePath, string wszKeyContainer, IntPtr pbKeyBlob, int cbKeyBlob, int ppbSignatureBlob, int pcbSignatureBlob);
@@ -48,19 +48,19 @@ namespace IxreVik.SecurityByBouncyCastle
         public static void GetTokenFromPublicKey(byte[] arraypublicKey, out byte[] arrayToken)
         {
             arrayToken = null;
-            int num;
+            int tokenLength;
 
-            IntPtr ppbKeyBlob = IntPtr.Zero;
-            bool fRslt = StrongNameTokenFromPublicKey(arraypublicKey, arraypublicKey.Length, out ppbKeyBlob, out num);
+            IntPtr ppbToken = IntPtr.Zero;
+            bool fRslt = StrongNameTokenFromPublicKey(arraypublicKey, arraypublicKey.Length, out ppbToken, out tokenLength);
             // The Boolean result is not checked; only the returned length decides whether a token
             // is copied.
-            if (num > 0)
+            if (tokenLength > 0)
             {
-                arrayToken = new byte[num];
-                Marshal.Copy(ppbKeyBlob, arrayToken, 0, num);
+                arrayToken = new byte[tokenLength];
+                Marshal.Copy(ppbToken, arrayToken, 0, tokenLength);
                 // The buffer is allocated by the native strong-name code, so it is released with
                 // StrongNameFreeBuffer after the copy rather than with Marshal.FreeHGlobal.
-                StrongNameFreeBuffer(ppbKeyBlob);
+                StrongNameFreeBuffer(ppbToken);
             }
         }
 
@@ -72,13 +72,13 @@ namespace IxreVik.SecurityByBouncyCastle
         {
             arraypublicKey = null;
 
-            int num;
+            int publicKeyLength;
             IntPtr ppbKeyBlob = IntPtr.Zero;
-            bool fRslt = StrongNameGetPublicKey(snContainerName, null, 0, out ppbKeyBlob, out num);
-            if (num > 0)
+            bool fRslt = StrongNameGetPublicKey(snContainerName, null, 0, out ppbKeyBlob, out publicKeyLength);
+            if (publicKeyLength > 0)
             {
-                arraypublicKey = new byte[num];
-                Marshal.Copy(ppbKeyBlob, arraypublicKey, 0, num);
+                arraypublicKey = new byte[publicKeyLength];
+                Marshal.Copy(ppbKeyBlob, arraypublicKey, 0, publicKeyLength);
                 StrongNameFreeBuffer(ppbKeyBlob);
             }
         }
@@ -90,14 +90,14 @@ namespace IxreVik.SecurityByBouncyCastle
         public static void GetTokenFromAssembly(string filePath, out byte[] arrayToken)
         {
             arrayToken = null;
-            int num;
-            IntPtr ppbKeyBlob = IntPtr.Zero;
-            bool fRslt = StrongNameTokenFromAssembly(filePath, out ppbKeyBlob, out num);
-            if (num > 0)
+            int tokenLength;
+            IntPtr ppbToken = IntPtr.Zero;
+            bool fRslt = StrongNameTokenFromAssembly(filePath, out ppbToken, out tokenLength);
+            if (tokenLength > 0)
             {
-                arrayToken = new byte[num];
-                Marshal.Copy(ppbKeyBlob, arrayToken, 0, num);
-                StrongNameFreeBuffer(ppbKeyBlob);
+                arrayToken = new byte[tokenLength];
+                Marshal.Copy(ppbToken, arrayToken, 0, tokenLength);
+                StrongNameFreeBuffer(ppbToken);
             }
         }
 

@@ -186,9 +186,9 @@ namespace IxreVik.WpfControls.Flex
             // removed at most once, so the loop ends.
             while (true)
             {
-                int diskOptControlCount = 0; // 标记，当前圈操作了控件的数量
-                double remainding_width_inner = remainwidth;  // 剩余未分配的宽度
-                double remainding_flex_inner = totalflex; // 剩余未分配的xileng
+                int takenOutCount = 0; // 标记，当前圈操作了控件的数量
+                double remainingWidthInPass = remainwidth;  // 剩余未分配的宽度
+                double remainingFlexInPass = totalflex; // 剩余未分配的flex
                 for (int i = 0; i < Children.Count; i++)
                 {
                     Control child = Children[i];
@@ -209,10 +209,10 @@ namespace IxreVik.WpfControls.Flex
                     if (minwidth > allocated)
                     {
                         // 控件分配的宽度超过了他的限制，则不参与分配，退出计算
-                        remainding_width_inner -= minwidth;
-                        remainding_flex_inner -= flex;
+                        remainingWidthInPass -= minwidth;
+                        remainingFlexInPass -= flex;
                         usedControlIndex[i] = true;
-                        diskOptControlCount++;
+                        takenOutCount++;
                     }
                     // No else-if here, so one child can meet both tests in one pass. Its width and
                     // flex are then subtracted twice, and it lands in both dictionaries. Placement
@@ -222,21 +222,21 @@ namespace IxreVik.WpfControls.Flex
                         if (child.DesiredSize.Width < allocated)
                         {
                             // 控件分配的宽度超过了他的限制，则不参与分配，退出计算
-                            remainding_width_inner -= child.DesiredSize.Width;
-                            remainding_flex_inner -= flex;
+                            remainingWidthInPass -= child.DesiredSize.Width;
+                            remainingFlexInPass -= flex;
                             controlWithFixedSize[i] = true;
-                            diskOptControlCount++;
+                            takenOutCount++;
                         }
                     }
                 }
 
-                remainwidth = remainding_width_inner;
-                totalflex = remainding_flex_inner;
+                remainwidth = remainingWidthInPass;
+                totalflex = remainingFlexInPass;
                 // Fixed and minimum sizes can add up to more than the space that was left.
                 // Clamping at zero gives the remaining flex children zero width instead of a
                 // negative one.
                 remainwidth = Math.Max(remainwidth, 0); // 宽度为负数不易排查问题
-                if (diskOptControlCount == 0)
+                if (takenOutCount == 0)
                 {
                     break;
                 }
@@ -341,9 +341,9 @@ namespace IxreVik.WpfControls.Flex
 
             while (true)
             {
-                int diskOptControlCount = 0; // 标记，当前圈操作了控件的数量
-                double remainding_height_inner = remainheight;  // 剩余未分配的高度
-                double remainding_flex_inner = totalflex; // 剩余未分配的xileng
+                int takenOutCount = 0; // 标记，当前圈操作了控件的数量
+                double remainingHeightInPass = remainheight;  // 剩余未分配的高度
+                double remainingFlexInPass = totalflex; // 剩余未分配的flex
                 for (int i = 0; i < Children.Count; i++)
                 {
                     Control child = Children[i];
@@ -363,31 +363,31 @@ namespace IxreVik.WpfControls.Flex
                     if (minHeight > allocated)
                     {
                         // 控件分配的宽度超过了他的限制，则不参与分配，退出计算
-                        remainding_height_inner -= minHeight;
-                        remainding_flex_inner -= flex;
+                        remainingHeightInPass -= minHeight;
+                        remainingFlexInPass -= flex;
                         usedControlIndex[i] = true;
-                        diskOptControlCount++;
+                        takenOutCount++;
                     }
                     if (child.VerticalAlignment != VerticalAlignment.Stretch)
                     {
                         if (child.DesiredSize.Height < allocated)
                         {
                             // 控件分配的宽度超过了他的限制，则不参与分配，退出计算
-                            remainding_height_inner -= child.DesiredSize.Height;
-                            remainding_flex_inner -= flex;
+                            remainingHeightInPass -= child.DesiredSize.Height;
+                            remainingFlexInPass -= flex;
                             controlWithFixedSize[i] = true;
-                            diskOptControlCount++;
+                            takenOutCount++;
                         }
                     }
                 }
 
-                remainheight = remainding_height_inner;
-                totalflex = remainding_flex_inner;
+                remainheight = remainingHeightInPass;
+                totalflex = remainingFlexInPass;
                 // Clamped for the same reason as the width, so that leftover flex children get
                 // zero height rather than a negative one.
                 remainheight = Math.Max(remainheight, 0);
 
-                if (diskOptControlCount == 0)
+                if (takenOutCount == 0)
                 {
                     break;
                 }

@@ -30,13 +30,13 @@ namespace IxreVik.WpfControls.MyChart
         /// </summary>
         public bool ComputeRate()
         {
-            var lastv = Rate;
+            var lastRate = Rate;
             // Pixels per data unit. For example, 400 px with 20 px padding on each side over a
             // 0..90 span gives 4. Equal MinValue and MaxValue divide by zero.
             Rate = (TotalPixelLengh - PaddingSmallSide - PaddingBigSide) / (MaxValue - MinValue);
 
             // 判断浮点数等于
-            if (Rate != lastv)
+            if (Rate != lastRate)
                 return true;
 
             return false;
@@ -70,16 +70,16 @@ namespace IxreVik.WpfControls.MyChart
             // Picks the tick step from the span. A span of 250 gives step1 100 and ratio 2.5, so
             // the step is 100. A span of 900 gives ratio 9, so the step is 400.
             var step1 = Math.Pow(10, rank);
-            var step2 = span / step1;
-            if (step2 > 8)
+            var ratio = span / step1;
+            if (ratio > 8)
             {
                 return 4 * step1;
             }
-            else if (step2 > 4)
+            else if (ratio > 4)
             {
                 return 2 * step1;
             }
-            else if (step2 > 2)
+            else if (ratio > 2)
             {
                 return 1 * step1;
             }

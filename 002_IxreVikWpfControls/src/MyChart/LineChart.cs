@@ -237,7 +237,7 @@ namespace IxreVik.WpfControls.MyChart
         public void AddNewDataList(Dictionary<double, double> list, int serieIndex)
         {
             var serie = Series[serieIndex];
-            int oldLenth = serie.Data.Count;
+            int oldLength = serie.Data.Count;
 
             foreach (var a in list)
             {
@@ -256,7 +256,7 @@ namespace IxreVik.WpfControls.MyChart
             var yMax = this.YAxis.MaxValue;
 
             var xs = serie.Data.Keys.ToArray();
-            for (int i = oldLenth; i < serie.Data.Keys.Count; i++)
+            for (int i = oldLength; i < serie.Data.Keys.Count; i++)
             {
                 var x = xs[i];
 
@@ -268,35 +268,35 @@ namespace IxreVik.WpfControls.MyChart
             }
             SortedDataX.Sort();
 
-            var newMin = false; // Min 随着新值而变小
+            var rangeChanged = false; // Min 随着新值而变小
             if (xMin != this.XAxis.MinValue)
             {
                 // Any growth adds half the new bound's magnitude as headroom. For example, a max
                 // of 10 becomes 15 and a min of -4 becomes -6; a bound of 0 gets none. Later
                 // points inside the headroom then skip the full redraw.
                 this.XAxis.MinValue = this.XAxis.MinValue - Math.Abs(0.5 * this.XAxis.MinValue);
-                newMin = true;
+                rangeChanged = true;
             }
             if (xMax != this.XAxis.MaxValue)
             {
                 this.XAxis.MaxValue = this.XAxis.MaxValue + Math.Abs(0.5 * this.XAxis.MaxValue);
-                newMin = true;
+                rangeChanged = true;
             }
             if (yMin != this.YAxis.MinValue)
             {
                 this.YAxis.MinValue = this.YAxis.MinValue - Math.Abs(0.5 * this.YAxis.MinValue);
-                newMin = true;
+                rangeChanged = true;
             }
             if (yMax != this.YAxis.MaxValue)
             {
                 this.YAxis.MaxValue = this.YAxis.MaxValue + Math.Abs(0.5 * this.YAxis.MaxValue);
-                newMin = true;
+                rangeChanged = true;
             }
 
 
             // Compute rebuilds SortedDataX and the Rates, and Draw redraws every segment, so the
             // incremental drawing below is skipped.
-            if (newMin)
+            if (rangeChanged)
             {
                 // 如果最小最大值变了，需要重新计算 XY 的 rate 参数
                 Compute();
@@ -309,9 +309,9 @@ namespace IxreVik.WpfControls.MyChart
 
             // Draws only new segments, starting at the last old point so new data joins it. An
             // empty series has no old point to start from.
-            if (oldLenth > 0)
+            if (oldLength > 0)
             {
-                for (int i = oldLenth - 1; i < serie.Data.Count - 1; i++)
+                for (int i = oldLength - 1; i < serie.Data.Count - 1; i++)
                 {
                     DrawSerieLine(serie, xs, i);
                 }

@@ -94,10 +94,10 @@ namespace IxreVik.Common
                 Dictionary<long, EnumItem> dictDescription = new Dictionary<long, EnumItem>();
                 foreach (FieldInfo fieldInfo in fields)
                 {
-                    object[] temp = fieldInfo.GetCustomAttributes(typeof(EnumMemberDes), false);
-                    if (temp.Length > 0)
+                    object[] attributes = fieldInfo.GetCustomAttributes(typeof(EnumMemberDes), false);
+                    if (attributes.Length > 0)
                     {
-                        EnumMemberDes des = temp[0] as EnumMemberDes;
+                        EnumMemberDes des = attributes[0] as EnumMemberDes;
                         if (des != null)
                         {
                             EnumItem item = new EnumItem()
@@ -115,10 +115,10 @@ namespace IxreVik.Common
                     }
 
                     // DescriptionAttribute is used only when EnumMemberDes is absent.
-                    temp = fieldInfo.GetCustomAttributes(typeof(DescriptionAttribute), false);
-                    if (temp.Length > 0)
+                    attributes = fieldInfo.GetCustomAttributes(typeof(DescriptionAttribute), false);
+                    if (attributes.Length > 0)
                     {
-                        DescriptionAttribute des = temp[0] as DescriptionAttribute;
+                        DescriptionAttribute des = attributes[0] as DescriptionAttribute;
                         if (des != null)
                         {
                             EnumItem item = new EnumItem()

@@ -19,13 +19,13 @@ public class HttpClientWithMyDnsResolver : HttpClienttWithCustomDnsResolver
     public static HttpClientWithMyDnsResolver CreateHttpClientWithMyDnsResolver_just_an_example()
     {
         // The base passes its SocketsHttpHandler to this action, so only that branch runs here.
-        return new HttpClientWithMyDnsResolver(hander =>
+        return new HttpClientWithMyDnsResolver(handler =>
         {
-            if (hander is HttpClientHandler httpClientHandler)
+            if (handler is HttpClientHandler httpClientHandler)
             {
                 httpClientHandler.AllowAutoRedirect = false;
             }
-            else if (hander is SocketsHttpHandler socketsHttpHandler)
+            else if (handler is SocketsHttpHandler socketsHttpHandler)
             {
                 socketsHttpHandler.ConnectTimeout = TimeSpan.FromSeconds(10);
             }

@@ -133,7 +133,7 @@ public static class HttpHelper
         // returned.
         String strResult = "";
 
-        Func<String> resposeHander = () =>
+        Func<String> responseHandler = () =>
                                      {
                                          log.Debug("Begin client.SendAsync");
 
@@ -184,7 +184,7 @@ public static class HttpHelper
         // fire first. For example, 15 s gives 16000 ms.
         var delay = httpClient.Timeout;
         delay = delay.Add(TimeSpan.FromSeconds(1));
-        TaskHelper.DoTaskWithTimeout(resposeHander, (int)delay.TotalMilliseconds,
+        TaskHelper.DoTaskWithTimeout(responseHandler, (int)delay.TotalMilliseconds,
                                          (strResponse) =>
                                         {
                                             log.Debug("End GetResponseStringSafe");

@@ -21,12 +21,12 @@ public class InvokeDelyOnlyLastOne
         await TaskHelper.Run(async () =>
                              {
                                  await Task.Delay(delayInMiliseconds);
-                                 var act2 = false;
+                                 var shouldInvoke = false;
                                  if (mustMatchLast)
                                  {
                                      if (guid == _lastGuid)
                                      {
-                                         act2 = true;
+                                         shouldInvoke = true;
                                      }
                                  }
                                  else
@@ -36,11 +36,11 @@ public class InvokeDelyOnlyLastOne
                                      // run 300 ms ago, this call is skipped.
                                      if (DateTime.Now - _lastInvokeTime > TimeSpan.FromMilliseconds(delayInMiliseconds))
                                      {
-                                         act2 = true;
+                                         shouldInvoke = true;
                                      }
                                  }
 
-                                 if (act2)
+                                 if (shouldInvoke)
                                  {
                                      // Stamped before the action runs, so the window counts from
                                      // the start of the last action.

@@ -14,7 +14,7 @@ namespace IxreVik.Common{
             _refCount = 1;
         }
 
-        public RefCounted<T> IncrementRefCout()
+        public RefCounted<T> IncrementRefCount()
         {         
             // Interlocked is needed because several wrappers, each with its own lock, can share
             // this counter.
@@ -22,7 +22,7 @@ namespace IxreVik.Common{
             return this;
         }
 
-        public void DecrementRefCout()
+        public void DecrementRefCount()
         {
             // Only the call that brings the count to exactly 0 disposes the inner object, so it is
             // disposed once. Later calls just take the count below zero.
@@ -78,8 +78,8 @@ namespace IxreVik.Common{
                 // The old share is released before the new one is taken, unless Dispose already
                 // released it.
                 if (!_isDisposed)
-                    RefCounted?.DecrementRefCout();
-                RefCounted = newInner.RefCounted?.IncrementRefCout();
+                    RefCounted?.DecrementRefCount();
+                RefCounted = newInner.RefCounted?.IncrementRefCount();
                 // Replacing makes a disposed wrapper usable again, so Dispose can release a share
                 // once more.
                 _isDisposed = false;
@@ -91,7 +91,7 @@ namespace IxreVik.Common{
             lock (_syncRoot)
             {
                 if (!_isDisposed)
-                    RefCounted?.DecrementRefCout();
+                    RefCounted?.DecrementRefCount();
                 RefCounted = new RefCounted<T>(newInner);
                 _isDisposed = false;
             }
@@ -104,7 +104,7 @@ namespace IxreVik.Common{
             {
                 if (!_isDisposed)
                 {
-                    RefCounted?.DecrementRefCout();
+                    RefCounted?.DecrementRefCount();
                     RefCounted = null;
                     _isDisposed = false;
                 }
@@ -138,7 +138,7 @@ namespace IxreVik.Common{
             {
                 if (!_isDisposed)
                 {
-                    RefCounted?.DecrementRefCout();
+                    RefCounted?.DecrementRefCount();
                     _isDisposed = true;
                 }
             }        

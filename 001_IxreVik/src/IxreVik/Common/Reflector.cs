@@ -311,10 +311,10 @@ namespace IxreVik.Common{
                 if (onlyShowMyFile && string.IsNullOrEmpty(frameArray[i].GetFileName())) continue;
                 var methodInfo = frameArray[i].GetMethod();
                 // DeclaringType is null for some dynamic or global methods.
-                string depareType = "(anonymous)";
+                string declaringType = "(anonymous)";
                 if(methodInfo.DeclaringType is not null)
                 {
-                    depareType = methodInfo.DeclaringType.ToString();
+                    declaringType = methodInfo.DeclaringType.ToString();
                 }
 
                 sb.AppendLine(string.Format("[CALL STACK][{0}]: {1} line:{2} column:{3} {4}.{5}", 
@@ -322,7 +322,7 @@ namespace IxreVik.Common{
                     frameArray[i].GetFileName(),
                     frameArray[i].GetFileLineNumber(),
                     frameArray[i].GetFileColumnNumber(), 
-                    depareType,	          
+                    declaringType,	          
                     methodInfo.Name)); 
             }
 

@@ -23,19 +23,19 @@ namespace IxreVik.Common
         protected override void LogMessage(string message)
         {
             // The thread id lets interleaved lines from different threads be told apart.
-            string temp = $"{DateTime.Now.ToString("HH:mm:ss.fff")} [{System.Threading.Thread.CurrentThread.ManagedThreadId}]: {message}";
+            string line = $"{DateTime.Now.ToString("HH:mm:ss.fff")} [{System.Threading.Thread.CurrentThread.ManagedThreadId}]: {message}";
             if(_loggerType == LoggerType.Console)
             {
-                Console.WriteLine(temp);
+                Console.WriteLine(line);
             }
             else if (_loggerType == LoggerType.Trace)
             {
-                System.Diagnostics.Trace.WriteLine(temp);
+                System.Diagnostics.Trace.WriteLine(line);
             }
             else
             {
-                Console.WriteLine(temp);
-                System.Diagnostics.Trace.WriteLine(temp);
+                Console.WriteLine(line);
+                System.Diagnostics.Trace.WriteLine(line);
             }
         }
     }

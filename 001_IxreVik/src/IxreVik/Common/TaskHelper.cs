@@ -32,9 +32,9 @@ namespace IxreVik.Common
                 myTask.Start();
             }
             var timeoutTask = Task.Delay(timeoutMilliseconds);
-            var wr1 = Task.WhenAny(myTask, timeoutTask);
-            var wr2 = wr1.WaitResultSafeForUI(TimeSpan.FromMilliseconds(timeoutMilliseconds + 3000));
-            if (wr2 == myTask)
+            var firstFinished = Task.WhenAny(myTask, timeoutTask);
+            var finishedTask = firstFinished.WaitResultSafeForUI(TimeSpan.FromMilliseconds(timeoutMilliseconds + 3000));
+            if (finishedTask == myTask)
             {
                 endCallback(myTask.WaitResultSafeForUI());
             }

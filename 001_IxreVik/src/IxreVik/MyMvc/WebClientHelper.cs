@@ -11,9 +11,9 @@ public static class WebClientHelper
     {
         MemoryStream input = new MemoryStream(origData);
         MemoryStream output = new MemoryStream();
-        using (var zip1 = new System.IO.Compression.GZipStream(output, System.IO.Compression.CompressionMode.Compress))
+        using (var zip = new System.IO.Compression.GZipStream(output, System.IO.Compression.CompressionMode.Compress))
         {
-            input.CopyTo(zip1);
+            input.CopyTo(zip);
         }
         // Read only after the using block: disposing the GZipStream writes the gzip footer and
         // closes output, and ToArray still works on a closed MemoryStream.

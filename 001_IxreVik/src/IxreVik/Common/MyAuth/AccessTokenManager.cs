@@ -86,7 +86,7 @@ namespace IxreVik.Common.MyAuth
             {
                 RemoveExpiredItems(); //善用过期自动切换key
 
-                var ss = new AccessToken()
+                var accessToken = new AccessToken()
                 {
                     Category = category,
                     UserName = user,
@@ -94,20 +94,20 @@ namespace IxreVik.Common.MyAuth
 
                     CreatedTime = DateTime.Now
                 };
-                ApiTokenDictionary.Add(ss.Key, ss);
+                ApiTokenDictionary.Add(accessToken.Key, accessToken);
 
                 if (expireTime != null)
                 {
-                    ss.ExpireTime = expireTime.Value;
-                    ss.ExpireTimeHourStep = (int)Math.Round((ss.ExpireTime - DateTime.Now).TotalHours);
+                    accessToken.ExpireTime = expireTime.Value;
+                    accessToken.ExpireTimeHourStep = (int)Math.Round((accessToken.ExpireTime - DateTime.Now).TotalHours);
                 }
                 else
                 {
-                    ss.ExpireTime = DateTime.Now.AddHours(ss.ExpireTimeHourStep);  //默认过期时间 (超过ExpireTimeHourStep小时无通讯则自动失效) 
+                    accessToken.ExpireTime = DateTime.Now.AddHours(accessToken.ExpireTimeHourStep);  //默认过期时间 (超过ExpireTimeHourStep小时无通讯则自动失效) 
                 }
 
-                SaveToDb(ss);
-                return ss.Key;
+                SaveToDb(accessToken);
+                return accessToken.Key;
             }
         }
 
@@ -117,7 +117,7 @@ namespace IxreVik.Common.MyAuth
             {
                 foreach (var key in ApiTokenDictionary.Keys.ToList())
                 {
-                    //注销过期的 ss
+                    //注销过期的 accessToken
                     if (ApiTokenDictionary[key].ExpireTime < DateTime.Now)
                     {
                         ApiTokenDictionary.Remove(key);
@@ -196,34 +196,34 @@ namespace IxreVik.Common.MyAuth
 
         public bool ValidateUser(string key, string? category = null, DateTime? newExpireTime = null)
         {
-            AccessToken? ss = null;
+            AccessToken? accessToken = null;
             var validateOk = false;
 
             lock (ApiTokenDictionary)
             {
                 if (ApiTokenDictionary.ContainsKey(key))
                 {
-                    ss = ApiTokenDictionary[key];
+                    accessToken = ApiTokenDictionary[key];
 
-                    if (ss.ExpireTime < DateTime.Now)
+                    if (accessToken.ExpireTime < DateTime.Now)
                     {
                         ApiTokenDictionary.Remove(key);
                         return false;
                     }
 
-                    if (ss.Category == category)
+                    if (accessToken.Category == category)
                     {
-                        var newExpire = DateTime.Now.AddHours(ss.ExpireTimeHourStep);
+                        var newExpire = DateTime.Now.AddHours(accessToken.ExpireTimeHourStep);
                         if (newExpireTime != null)
                             newExpire = newExpireTime.Value;
 
-                        if (newExpire > ss.ExpireTime)
+                        if (newExpire > accessToken.ExpireTime)
                         {
-                            if (ss.ExpireTime - DateTime.Now < TimeSpan.FromHours(ss.ExpireTimeHourStep / 2)
-                                || newExpire - ss.ExpireTime > TimeSpan.FromHours(24))
+                            if (accessToken.ExpireTime - DateTime.Now < TimeSpan.FromHours(accessToken.ExpireTimeHourStep / 2)
+                                || newExpire - accessToken.ExpireTime > TimeSpan.FromHours(24))
                             {
-                                ss.ExpireTime = newExpire;
-                                SaveToDb(ss);
+                                accessToken.ExpireTime = newExpire;
+                                SaveToDb(accessToken);
                             }
                         }
                         validateOk = true;

@@ -40,7 +40,7 @@ namespace IxreVik.Common.Test
                     temp3.Clear();
                     if (temp3.Inner != null)
                     {
-                        log.Error("temp4.Clear() fail.");
+                        log.Error("temp3.Clear() fail.");
                     }
                 }
             }
