@@ -266,9 +266,8 @@ namespace IxreVik.WpfControls.MyChart
                 XAxis.SetMinMaxValue(x);
                 YAxis.SetMinMaxValue(serie.Data[x]);
             }
-            SortedDataX.Sort();
 
-            var rangeChanged = false; // Min 随着新值而变小
+            var rangeChanged = false; // 最小或最大值随着新值而改变
             if (xMin != this.XAxis.MinValue)
             {
                 // Any growth adds half the new bound's magnitude as headroom. For example, a max
@@ -305,6 +304,7 @@ namespace IxreVik.WpfControls.MyChart
 
                 return;
             }
+            SortedDataX.Sort();
 
 
             // Draws only new segments, starting at the last old point so new data joins it. An
